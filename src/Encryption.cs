@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Security.Cryptography;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 
@@ -101,7 +103,13 @@ public static class Encryption
 	/// </param>
 	public static byte[] Base64Decode( string text )
 	{
-        return Convert.FromBase64String( text );
+        // Encrypt joins two Base64 strings, so padding can stand inside the text: each part is decoded
+        // on its own, and each '=' inside gives a spare byte at the end, as both Decrypts count on.
+        List<byte> bytes = new List<byte>();
+        foreach( Match part in Regex.Matches( text, "[^=]+=*" ) )
+            bytes.AddRange( Convert.FromBase64String( part.Value ) );
+        bytes.AddRange( new byte[text.TrimEnd( '=' ).Split( '=' ).Length - 1] );
+        return bytes.ToArray();
 	}
 
 	/// <summary>

@@ -92,7 +92,8 @@ public class ShowSplashImages : MonoBehaviour {
 	private void FadeChange(float fadePercent) {
 		
 		// Acts only on the first report of a full fade after the controller was idle, so the next
-		// image or scene load runs once per fade.
+		// image or scene load runs once per fade. lastState keeps the state the fade started from:
+		// it is not taken while the controller fades in.
 		if (lastState == FadeController.State.IDLE) {
 			
 			// Load new levels.
@@ -115,7 +116,9 @@ public class ShowSplashImages : MonoBehaviour {
 			
 		}
 
-		lastState = fadeController.state;
+		if (fadeController.state != FadeController.State.FADING_IN) {
+			lastState = fadeController.state;
+		}
 
 	}
 	

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The level manager of the menu scenes, on their main camera.
+/// </summary>
+public class MenuLevelManager : LevelManager {
+
+}

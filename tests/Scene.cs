@@ -1,0 +1,65 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Base of the tests: each test starts on an empty engine, with no saved data and the default build
+/// settings, and builds its own scene as the host would.
+/// </summary>
+public abstract class Scene : IDisposable
+{
+	protected Scene()
+	{
+		Application.Quit();
+		PlayerPrefs.DeleteAll();
+		Application.platform = RuntimePlatform.LinuxPlayer;
+		Game.VERSION = VersionType.PC;
+		Game.DISABLE_SAVING = false;
+		Game.ENCRYPTION_MODE = EncryptionMode.AES;
+	}
+
+	public void Dispose() { Application.Quit(); }
+
+	/// <summary>Sets a serialized field, as the editor does.</summary>
+	protected static void Set(object target, string field, object value)
+	{
+		for (Type t = target.GetType(); ; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (f != null) { f.SetValue(target, value); return; }
+		}
+	}
+
+	/// <summary>Reads a private field.</summary>
+	protected static T Get<T>(object target, string field)
+	{
+		for (Type t = target.GetType(); ; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (f != null) return (T)f.GetValue(target);
+		}
+	}
+
+	/// <summary>An inactive object with the component, to set its fields before it wakes with Activate.</summary>
+	protected static T Inactive<T>(string name) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		return go.AddComponent<T>();
+	}
+
+	protected static Camera MainCamera()
+	{
+		GameObject go = new GameObject("Main Camera");
+		go.tag = "MainCamera";
+		return go.AddComponent<Camera>();
+	}
+
+	protected static void Frames(int count, float deltaTime = 0.1f)
+	{
+		for (int i = 0; i < count; i++) Engine.Frame(deltaTime);
+	}
+}
