@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -19,6 +20,11 @@ public abstract class Scene : IDisposable
 		Game.VERSION = VersionType.PC;
 		Game.DISABLE_SAVING = false;
 		Game.ENCRYPTION_MODE = EncryptionMode.AES;
+		Game.DEBUG_BUILD = false;
+		Game.GAME_TYPE = GameType.EPISODIC;
+		Game.CHAPTER_SELECTION_TYPE = ChapterSelectionType.MOBILE;
+		Game.SPLASH_TYPE = SplashScreens.RENRINEX;
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 	}
 
 	public void Dispose() { Application.Quit(); }
