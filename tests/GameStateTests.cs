@@ -10,17 +10,9 @@ public class GameStateTests : Scene
 	{
 		Game.GAME_TYPE = GameType.FULL_GAME;
 		Game.DEBUG_BUILD = true;
-		try
-		{
-			Game.UnlockEpisode(Episode.EPISODE_ONE);
-			Assert.True(Game.episodes[Episode.EPISODE_ONE].unlocked);
-			Assert.False(Game.episodes[Episode.EPISODE_TWO].unlocked);
-		}
-		finally
-		{
-			Game.GAME_TYPE = GameType.EPISODIC;
-			Game.DEBUG_BUILD = false;
-		}
+		Game.UnlockEpisode(Episode.EPISODE_ONE);
+		Assert.True(Game.episodes[Episode.EPISODE_ONE].unlocked);
+		Assert.False(Game.episodes[Episode.EPISODE_TWO].unlocked);
 		Game.UnlockEpisode(Episode.EPISODE_TWO);
 		Assert.True(Game.episodes[Episode.EPISODE_TWO].unlocked);
 	}

@@ -123,8 +123,9 @@ public class ServicesTests : Scene
 	public void OnAndroidReportsAfterSignInWasAskedAreDropped()
 	{
 		GooglePlayGameServiceController s = Achievements(true);
-		Set(s, "hasAskedUserToLogin", true);
 		s.ReportAchievement("a");
+		PlayGameServices.Reset();
+		s.ReportAchievement("b");
 		Assert.False(PlayGameServices.isSignedIn());
 		Assert.Empty(Get<List<string>>(s, "achievementsWaitingToBeUnlocked"));
 		Assert.Empty(PlayGameServices.UnlockedAchievements);

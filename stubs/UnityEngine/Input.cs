@@ -17,8 +17,7 @@ namespace UnityEngine
 
 	public enum TouchScreenKeyboardType
 	{
-		Default,
-		EmailAddress
+		Default
 	}
 
 	/// <summary>The on-screen keyboard: the host types its text and presses done.</summary>

@@ -66,11 +66,9 @@ namespace UnityEngine
 
 		public string tag = "Untagged";
 		public Transform transform { get; private set; }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -100,14 +98,14 @@ namespace UnityEngine
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component GetComponent(Type type) { return components.Find(c => !c.destroyed && type.IsInstanceOfType(c)); }
 
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+		public T[] GetComponentsInChildren<T>()
 		{
 			List<T> found = new List<T>();
-			if (!includeInactive && !activeInHierarchy) return found.ToArray();
+			if (!activeInHierarchy) return found.ToArray();
 			foreach (Component c in components)
 				if (!c.destroyed && c is T) found.Add((T)(object)c);
 			foreach (Transform child in transform.children)
-				found.AddRange(child.gameObject.GetComponentsInChildren<T>(includeInactive));
+				found.AddRange(child.gameObject.GetComponentsInChildren<T>());
 			return found.ToArray();
 		}
 
@@ -144,8 +142,7 @@ namespace UnityEngine
 		public Transform transform { get { return gameObject.transform; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
+		public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
 	}
 
 	/// <summary>A component that can be enabled and disabled.</summary>
