@@ -29,25 +29,20 @@ public abstract class Scene : IDisposable
 
 	public void Dispose() { Application.Quit(); }
 
-	/// <summary>Sets a serialized field, as the editor does.</summary>
-	protected static void Set(object target, string field, object value)
+	private static FieldInfo Field(object target, string field)
 	{
 		for (Type t = target.GetType(); ; t = t.BaseType)
 		{
 			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			if (f != null) { f.SetValue(target, value); return; }
+			if (f != null) return f;
 		}
 	}
 
+	/// <summary>Sets a serialized field, as the editor does.</summary>
+	protected static void Set(object target, string field, object value) { Field(target, field).SetValue(target, value); }
+
 	/// <summary>Reads a private field.</summary>
-	protected static T Get<T>(object target, string field)
-	{
-		for (Type t = target.GetType(); ; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			if (f != null) return (T)f.GetValue(target);
-		}
-	}
+	protected static T Get<T>(object target, string field) { return (T)Field(target, field).GetValue(target); }
 
 	/// <summary>An inactive object with the component, to set its fields before it wakes with Activate.</summary>
 	protected static T Inactive<T>(string name) where T : Component
