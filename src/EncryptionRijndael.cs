@@ -122,7 +122,7 @@ public class EncryptionRijndael
                     {
                         using( StreamReader sr = new StreamReader( cs ) )
                         {
-                            data = sr.ReadLine();
+                            data = sr.ReadToEnd();
                         }
                     }
 

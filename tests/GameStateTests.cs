@@ -136,10 +136,10 @@ public class GameStateTests : Scene
 	public void DecryptGivesBackWhatEncryptHid(EncryptionMode mode)
 	{
 		Game.ENCRYPTION_MODE = mode;
-		// One, two and three blocks: the cipher text's Base64 ends in "==", "=" and nothing.
+		// One, two and three blocks: the cipher text's Base64 ends in "==", "=" and nothing; each has a line break.
 		foreach (int length in new[] { 5, 20, 40 })
 		{
-			string message = new string('m', length - 1) + "é";
+			string message = "m\n" + new string('m', length - 3) + "é";
 			Assert.Equal(message, Encryption.Decrypt(Encryption.Encrypt(message)));
 		}
 	}
