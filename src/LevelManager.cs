@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -30,7 +31,7 @@ public class LevelManager : MonoBehaviour {
 			// Removed first so a second call during the fade does not load twice.
 			fadeController.RemoveFadeDoneListener(FadeDone);
 			fadeController.AddFadeDoneListener(FadeDone);
-			fadeController.Fade();
+			StartCoroutine(FadeNextFrame());
 
 		}
 
@@ -44,6 +45,16 @@ public class LevelManager : MonoBehaviour {
 	#endregion // Public Methods
 
 	#region Private Methods
+	/// <summary>
+	/// Fades a frame later, so a fader woken at the same load has run its Start (FadeAway) first.
+	/// </summary>
+	private IEnumerator FadeNextFrame() {
+
+		yield return null;
+		fadeController.Fade();
+
+	}
+
 	private void FadeDone() {
 
 		fadeController.RemoveFadeDoneListener(FadeDone);

@@ -261,6 +261,9 @@ public class FlowTests : Scene
 	public void ParameterCheckerTakesItsAction(string action, string expected)
 	{
 		Camera cam = MainCamera();
+		bool goTo = action.StartsWith("GO_TO");
+		// The scene's fader wakes before the checker, as at a scene's load.
+		if (goTo) Fader();
 		if (action == "GO_TO_SCENE_LEVEL_MANAGER") new GameObject("level").AddComponent<LevelManager>();
 		else cam.gameObject.AddComponent<MenuLevelManager>();
 		ParameterChecker pc = Checker("ON_PC", action);
@@ -270,8 +273,9 @@ public class FlowTests : Scene
 		Set(pc, "objToClick", new GameObject("door").AddComponent<ClickableObject>());
 		Set(pc, "matToSet", new Material { name = "gold" });
 		pc.gameObject.SetActive(true);
-		Frames(1);
-		Assert.Equal(expected, action.StartsWith("GO_TO") ? Loaded
+		if (goTo) Until(() => Loaded != "");
+		else Frames(1);
+		Assert.Equal(expected, goTo ? Loaded
 			: action == "CLICK_OBJECT" ? PersistentData.GetString(PersistentData.CLICKED_OBJECT)
 			: action == "ASSIGN_MATERIAL" ? r.material.name : r.enabled.ToString());
 	}
