@@ -17,7 +17,7 @@ public class AlignToEdge : MonoBehaviour {
 		if(Camera.main == null) return;
 
 		if(isAnimating) {
-			animationVal += Mathf.Sign(targetDistFromEdge - animationVal) * speed * Time.deltaTime;
+			animationVal += Mathf.Clamp(targetDistFromEdge - animationVal, -speed * Time.deltaTime, speed * Time.deltaTime);
 			distFromEdge = animationVal;
 			if(Mathf.Abs(targetDistFromEdge - distFromEdge) < .1f) {
 				isAnimating = false;

@@ -333,8 +333,8 @@ public class DolbyController : MonoBehaviour
             {
                 Vector2 currentPos = t.position;
                 
-                float dot = Vector2.Dot( Vector2.up, (currentPos-switchStartPos[t.fingerId]).normalized );
-                float distSwiped = Mathf.Abs( currentPos.y - switchStartPos[t.fingerId].y );
+                float dot = Vector2.Dot( Vector2.up, (currentPos-switchStartPos.GetValueOrDefault(t.fingerId)).normalized );
+                float distSwiped = Mathf.Abs( currentPos.y - switchStartPos.GetValueOrDefault(t.fingerId).y );
                 
                 bool isSwipingUp = Mathf.Sign( dot ) == 1f ? true : false;
 				
@@ -403,7 +403,7 @@ public class DolbyController : MonoBehaviour
         fadeStartTime = Time.time;
         isFadingText = true; 
     }
-    private Vector2[] switchStartPos = new Vector2[SWITCH_NUM_FINGERS];
+    private Dictionary<int, Vector2> switchStartPos = new Dictionary<int, Vector2>();
 
 
 

@@ -107,7 +107,7 @@ public class EncryptionAES : MonoBehaviour
     static byte[] EncryptStringToBytes_Aes( string plainText, byte[] Key, byte[] IV )
     {
         // Check arguments. 
-        if( plainText == null || plainText.Length <= 0 )
+        if( plainText == null )
             throw new ArgumentNullException( "plainText" );
         if( Key == null || Key.Length <= 0 )
             throw new ArgumentNullException( "Key" );

@@ -105,15 +105,14 @@ public class GooglePlayGameServiceController: MonoBehaviour
 		}
         else
         {
-            // After the first prompt, achievements reported while signed out are neither queued
-            // nor unlocked, so only the first one is remembered.
+            // Every achievement reported while signed out is queued; only the first one prompts.
+            achievementsWaitingToBeUnlocked.Add(achievementID);
             if (!hasAskedUserToLogin)
             {
                 Debug.Log ("4. ReportAchievement(" + achievementID + ")");
                 // Set before authenticate so a second report arriving before the sign-in result
                 // cannot prompt again.
                 hasAskedUserToLogin = true;
-                achievementsWaitingToBeUnlocked.Add(achievementID);
                 PlayGameServices.authenticate();
                 return;
             }

@@ -249,7 +249,7 @@ public static class HelperFuncs
 
         // The rotation is reset so that the world-space bounds give the unrotated width and
         // height. It is restored afterwards.
-        textmesh.transform.rotation = new Quaternion();
+        textmesh.transform.rotation = Quaternion.identity;
 
         Vector2 sizeToReturn = new Vector2(textmesh.GetComponent<Renderer>().bounds.size.x, textmesh.GetComponent<Renderer>().bounds.size.y);
 

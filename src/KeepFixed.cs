@@ -6,7 +6,7 @@ public class KeepFixed : MonoBehaviour
 	// Use this for initialization
 	public void Start () 
 	{
-		offset = transform.position.x;
+		offset = transform.position.x - (Camera.main != null ? Camera.main.transform.position.x : 0f);
 	}
 	
 	// This handles objects that are parented to a moving object stationary

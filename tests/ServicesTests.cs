@@ -120,15 +120,18 @@ public class ServicesTests : Scene
 	}
 
 	[Fact]
-	public void OnAndroidReportsAfterSignInWasAskedAreDropped()
+	public void OnAndroidReportsAfterSignInWasAskedWaitForTheNextSignIn()
 	{
 		GooglePlayGameServiceController s = Achievements(true);
 		s.ReportAchievement("a");
 		PlayGameServices.Reset();
 		s.ReportAchievement("b");
+		s.ReportAchievement("c");
 		Assert.False(PlayGameServices.isSignedIn());
-		Assert.Empty(Get<List<string>>(s, "achievementsWaitingToBeUnlocked"));
 		Assert.Empty(PlayGameServices.UnlockedAchievements);
+		PlayGameServices.authenticate();
+		Assert.Equal(new[] { "b", "c" }, PlayGameServices.UnlockedAchievements);
+		Assert.Empty(Get<List<string>>(s, "achievementsWaitingToBeUnlocked"));
 	}
 
 	[Fact]
@@ -235,12 +238,12 @@ public class ServicesTests : Scene
 		return d;
 	}
 
-	/// <summary>Three fingers down, moved by fractions of the screen height, then lifted.</summary>
-	private static void Swipe(float dx, float dy)
+	/// <summary>Three fingers down, with ids from firstFinger, moved by fractions of the screen height, then lifted.</summary>
+	private static void Swipe(float dx, float dy, int firstFinger = 0)
 	{
 		for (int step = 0; step < 2; step++)
 		{
-			Input.touches = Enumerable.Range(0, 3).Select(i => new Touch { fingerId = i, position = new Vector2(300 + 100 * i + step * dx * Screen.height, 400 + step * dy * Screen.height) }).ToArray();
+			Input.touches = Enumerable.Range(firstFinger, 3).Select(i => new Touch { fingerId = i, position = new Vector2(300 + 100 * i + step * dx * Screen.height, 400 + step * dy * Screen.height) }).ToArray();
 			Frames(1);
 		}
 		Input.touches = new Touch[0];
@@ -262,7 +265,8 @@ public class ServicesTests : Scene
 		Assert.Equal(0.95f, note.GetComponent<Renderer>().material.color.a, 3);
 		Frames(20);
 		Assert.False(note);
-		Swipe(0, 0.3f);
+		// Fingers 1 to 3, as after a fourth finger touched and lifted.
+		Swipe(0, 0.3f, 1);
 		Assert.Equal((true, 1), (d.IsTurnedOn, isSessionActive()));
 		Assert.Equal("Dolby On", Note().text);
 	}
