@@ -35,13 +35,13 @@ public static class HelperFuncs
         return input * input * (3 - 2 * input);
     }
 
-    public static bool Assert(this MonoBehaviour q, bool assertResult, string errorMessage)
+    public static bool Assert(this MonoBehaviour behaviour, bool assertResult, string errorMessage)
     {
         if (!assertResult)
         {
             // The gameObject is passed as the log context. The result is returned so the call can
             // be used inline in a condition.
-            Debug.LogError("("+q.GetType()+") - AssertError: " + errorMessage + "!", q.gameObject);
+            Debug.LogError("("+behaviour.GetType()+") - AssertError: " + errorMessage + "!", behaviour.gameObject);
         }
         return assertResult;
     }

@@ -20,12 +20,12 @@ public class Pointer : MonoBehaviour {
 	/// Fade progress starts at 1 and drops by 0.02 each physics step, so a full fade takes about 48
 	/// fixed steps until alpha reaches 0.05 or less.
 	/// </summary>
-	float i = 1;
+	float fadeProgress = 1;
 
 	//-----------------------------------------------------
 	void Awake () {
 		UpdateAlphaSettings();
-		SetOpacity(i);
+		SetOpacity(fadeProgress);
 	}
 	
 	//-----------------------------------------------------
@@ -39,7 +39,7 @@ public class Pointer : MonoBehaviour {
 	{
 		if (state == State.FADING)
 		{
-			i -= .02f;
+			fadeProgress -= .02f;
 			// This checks alpha from the previous step before SetOpacity runs below, so the object
 			// is destroyed one step after alpha falls to 0.05.
 			if (alpha <= .05f)
@@ -49,7 +49,7 @@ public class Pointer : MonoBehaviour {
 				
 				state = State.IDLE;
 			}
-			SetOpacity(i);
+			SetOpacity(fadeProgress);
 		}
 	}
 
