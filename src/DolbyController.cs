@@ -220,7 +220,7 @@ public class DolbyController : MonoBehaviour
                 IsInitialized = true;
                 IsTurnedOn = true;
 
-                setProfile( 2 );
+                setProfile( (int)DolbyProfiles.GAME );
 
                 if (Game.DEBUG_BUILD)
                     Debug.Log( "(" + GetType() + ") - Dolby initialized." );
@@ -336,7 +336,7 @@ public class DolbyController : MonoBehaviour
                 float dot = Vector2.Dot( Vector2.up, (currentPos-switchStartPos.GetValueOrDefault(t.fingerId)).normalized );
                 float distSwiped = Mathf.Abs( currentPos.y - switchStartPos.GetValueOrDefault(t.fingerId).y );
                 
-                bool isSwipingUp = Mathf.Sign( dot ) == 1f ? true : false;
+                bool isSwipingUp = Mathf.Sign( dot ) == 1f;
 				
 				// Ignore strange swipe detection...
 				if (dot == 0f && distSwiped == 0f)
@@ -375,7 +375,7 @@ public class DolbyController : MonoBehaviour
         
         // instantiate text mesh for current state
         Transform statusTextTransform;
-        statusTextTransform = (Transform)Instantiate(statusTextMeshPrefab);
+        statusTextTransform = Instantiate(statusTextMeshPrefab);
 		
         HelperFuncs.Assert(this, statusTextTransform != null, "statusTextTransform is null!");
 		

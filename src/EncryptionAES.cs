@@ -97,8 +97,7 @@ public class EncryptionAES : MonoBehaviour
 
         // Encrypt the string to an array of bytes. 
         byte[] encrypted = EncryptStringToBytes_Aes( message, key, ivBytes );
-        string result = Encryption.Base64UrlEncode( ivBytes ) + Encryption.Base64UrlEncode( encrypted );
-        return result;
+        return Encryption.Base64UrlEncode( ivBytes ) + Encryption.Base64UrlEncode( encrypted );
     }
 
     /// <summary>

@@ -174,7 +174,7 @@ public class FadeController : MonoBehaviour
     }
 
 	/// <summary>
-	/// Fad/e the image. 
+	/// Fade the image. 
 	/// </summary>
 	public void Fade()
 	{

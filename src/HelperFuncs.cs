@@ -175,8 +175,7 @@ public static class HelperFuncs
     public static string LineSplit(this string text, TextMesh meshToCompareWith, float maxLineWidth)
     {
         int lines = 0;
-        string textToReturn = LineSplit(text, meshToCompareWith, maxLineWidth, out lines);
-        return textToReturn;
+        return LineSplit(text, meshToCompareWith, maxLineWidth, out lines);
     }
 
     public static string LineSplit(this string text, TextMesh meshToCompareWith, float maxLineWidth, out int lines)
@@ -343,7 +342,7 @@ public static class HelperFuncs
         }
         catch
         {
-            return s; ;
+            return s;
         }
     }
     //DOWNLOAD CUSTOM MESSAGES
