@@ -63,7 +63,7 @@ public class FadeController : MonoBehaviour
 	/// <summary>
 	/// Variable to hold the current fade color. 
 	/// </summary>
-	private Color curColor = new Color( 0.0f, 0.0f, 0.0f, 1.0f );
+	private Color curColor = Color.black;
 
     /// <summary>
     /// Add a listener to fade done events.
@@ -164,7 +164,7 @@ public class FadeController : MonoBehaviour
             // disable HUD collider after transition
             if (colliderDisabled == false && curColor.a < colliderDisablePercentage)
             {
-                transform.GetChild(0).localScale = new Vector3(0, 0, 0);
+                transform.GetChild(0).localScale = Vector3.zero;
                 colliderDisabled = true;
             }
         }
@@ -180,7 +180,7 @@ public class FadeController : MonoBehaviour
 	{
         if (state == State.IDLE || state == State.FADING_AWAY)
         {
-            transform.GetChild(0).localScale = new Vector3(1, 1, 1);
+            transform.GetChild(0).localScale = Vector3.one;
            	colliderDisabled = false;
             state = State.FADING_IN;
             GetComponent<Renderer>().material.color = curColor;
